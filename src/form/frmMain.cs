@@ -20,6 +20,9 @@ namespace CAD.form
         private Label lblPage;
         private Button btnNext;
         private Button btnLast;
+        private Button btnNewPatient;
+        private Button btnModify;
+        private Button btnDelete;
 
         private string id = "";
         private string userName = "";
@@ -173,6 +176,66 @@ namespace CAD.form
             BindPage();
         }
 
+        private void RefreshList()
+        {
+            ShowTotal();
+            BindPage();
+        }
+
+        // The 등록번호 of the selected row, or null after telling the user to pick one.
+        private string SelectedCode()
+        {
+            if (gridPatient.CurrentRow == null)
+            {
+                MessageBox.Show("환자를 선택하세요.");
+                return null;
+            }
+            return gridPatient.CurrentRow.Cells["등록번호"].Value.ToString();
+        }
+
+        private void btnNewPatient_Click(object sender, EventArgs e)
+        {
+            frmNewPatient frm = new frmNewPatient();
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                RefreshList();
+            }
+        }
+
+        private void btnModify_Click(object sender, EventArgs e)
+        {
+            string code = SelectedCode();
+            if (code == null)
+                return;
+
+            frmNewPatient frm = new frmNewPatient(code);
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                RefreshList();
+            }
+        }
+
+        private void btnDelete_Click(object sender, EventArgs e)
+        {
+            if (deletePermission != "Y")
+            {
+                MessageBox.Show("삭제 권한이 없습니다.");
+                return;
+            }
+
+            string code = SelectedCode();
+            if (code == null)
+                return;
+
+            if (MessageBox.Show("등록번호 " + code + " 환자를 삭제하시겠습니까?", "삭제", MessageBoxButtons.YesNo) == DialogResult.Yes)
+            {
+                util.SqlCommand sqlcommand = new util.SqlCommand();
+                sqlcommand.DeleteDataByCode(code);
+                sqlcommand = null;
+                RefreshList();
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -195,6 +258,9 @@ namespace CAD.form
             this.lblPage = new Label();
             this.btnNext = new Button();
             this.btnLast = new Button();
+            this.btnNewPatient = new Button();
+            this.btnModify = new Button();
+            this.btnDelete = new Button();
             ((ISupportInitialize)(this.gridPatient)).BeginInit();
             this.SuspendLayout();
             // 
@@ -299,6 +365,33 @@ namespace CAD.form
             this.btnLast.Text = "마지막";
             this.btnLast.Click += new EventHandler(this.btnLast_Click);
             // 
+            // btnNewPatient
+            // 
+            this.btnNewPatient.Location = new Point(632, 69);
+            this.btnNewPatient.Name = "btnNewPatient";
+            this.btnNewPatient.Size = new Size(75, 23);
+            this.btnNewPatient.TabIndex = 11;
+            this.btnNewPatient.Text = "신규등록";
+            this.btnNewPatient.Click += new EventHandler(this.btnNewPatient_Click);
+            // 
+            // btnModify
+            // 
+            this.btnModify.Location = new Point(714, 69);
+            this.btnModify.Name = "btnModify";
+            this.btnModify.Size = new Size(75, 23);
+            this.btnModify.TabIndex = 12;
+            this.btnModify.Text = "수정";
+            this.btnModify.Click += new EventHandler(this.btnModify_Click);
+            // 
+            // btnDelete
+            // 
+            this.btnDelete.Location = new Point(797, 69);
+            this.btnDelete.Name = "btnDelete";
+            this.btnDelete.Size = new Size(75, 23);
+            this.btnDelete.TabIndex = 13;
+            this.btnDelete.Text = "삭제";
+            this.btnDelete.Click += new EventHandler(this.btnDelete_Click);
+            // 
             // frmMain
             // 
             this.AutoScaleMode = AutoScaleMode.None;
@@ -314,6 +407,9 @@ namespace CAD.form
             this.Controls.Add(this.lblPage);
             this.Controls.Add(this.btnNext);
             this.Controls.Add(this.btnLast);
+            this.Controls.Add(this.btnNewPatient);
+            this.Controls.Add(this.btnModify);
+            this.Controls.Add(this.btnDelete);
             this.Name = "frmMain";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "환자 등록 관리";

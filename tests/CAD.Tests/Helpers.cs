@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -31,18 +32,36 @@ namespace CAD.Tests
         }
 
         // Runs the action and answers every message box it raises with the given result, so that
-        // no test waits on one. Returns the texts of the boxes in the order they came.
-        public static List<string> Answer(DialogResult result, Action action)
+        // no test waits on one; any other window that opens meanwhile is handed once to handle.
+        // Returns the texts of the boxes in the order they came.
+        public static List<string> Answer(DialogResult result, Action action, Action<Form> handle = null)
         {
             List<string> texts = new List<string>();
+            ExceptionDispatchInfo failure = null;
+            HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 50;
             timer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(seen.Add).ToArray())
                 {
-                    texts.Add((string)box.GetType().GetField("msgbox_text", Members).GetValue(box));
-                    box.DialogResult = result;
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        texts.Add((string)form.GetType().GetField("msgbox_text", Members).GetValue(form));
+                        form.DialogResult = result;
+                    }
+                    else if (handle != null)
+                    {
+                        try
+                        {
+                            handle(form);
+                        }
+                        catch (Exception ex)
+                        {
+                            failure = ExceptionDispatchInfo.Capture(ex);
+                            form.Close();
+                        }
+                    }
                 }
             };
             timer.Start();
@@ -53,6 +72,10 @@ namespace CAD.Tests
             finally
             {
                 timer.Dispose();
+            }
+            if (failure != null)
+            {
+                failure.Throw();
             }
             return texts;
         }
@@ -70,6 +93,15 @@ namespace CAD.Tests
                 Thread.Sleep(50);
             }
             throw new TimeoutException(typeof(T).Name + " did not open");
+        }
+
+        public static void Fill(form.frmNewPatient form, string name, string code, string regnum, bool resident)
+        {
+            Field<TextBox>(form, "txtFullname").Text = name;
+            Field<TextBox>(form, "txtCode").Text = code;
+            Field<TextBox>(form, "txtHospital").Text = "H" + code;
+            Field<CheckBox>(form, "chkRegNumYn").Checked = resident;
+            Field<TextBox>(form, "txtRegNum").Text = regnum;
         }
 
         public static void AddPatient(string name, string code, string hospital, string regnum, string visit)
