@@ -23,6 +23,9 @@ namespace CAD.form
         private Button btnNewPatient;
         private Button btnModify;
         private Button btnDelete;
+        private Button btnExcel;
+        private Button btnDBinit;
+        private Label lblBackupDate;
 
         private string id = "";
         private string userName = "";
@@ -56,6 +59,22 @@ namespace CAD.form
             gridPatient.DataSource = sqlcommand.empty();
             SetSortMode();
             ShowTotal();
+            ShowBackupDate();
+            sqlcommand = null;
+        }
+
+        private void ShowBackupDate()
+        {
+            util.SqlCommand sqlcommand = new util.SqlCommand();
+            try
+            {
+                lblBackupDate.Text = "최종 백업일 : " + sqlcommand.selectMaxBackupDate().ToString("yyyy-MM-dd HH:mm");
+            }
+            catch (InvalidCastException)
+            {
+                // MAX(backupdate) is NULL until a row has been backed up.
+                lblBackupDate.Text = "최종 백업일 : 없음";
+            }
             sqlcommand = null;
         }
 
@@ -215,13 +234,20 @@ namespace CAD.form
             }
         }
 
-        private void btnDelete_Click(object sender, EventArgs e)
+        private bool HasDeletePermission()
         {
             if (deletePermission != "Y")
             {
                 MessageBox.Show("삭제 권한이 없습니다.");
-                return;
+                return false;
             }
+            return true;
+        }
+
+        private void btnDelete_Click(object sender, EventArgs e)
+        {
+            if (!HasDeletePermission())
+                return;
 
             string code = SelectedCode();
             if (code == null)
@@ -231,6 +257,27 @@ namespace CAD.form
             {
                 util.SqlCommand sqlcommand = new util.SqlCommand();
                 sqlcommand.DeleteDataByCode(code);
+                sqlcommand = null;
+                RefreshList();
+            }
+        }
+
+        private void btnExcel_Click(object sender, EventArgs e)
+        {
+            frmExcel frm = new frmExcel(searchType, searchValue);
+            frm.ShowDialog(this);
+            ShowBackupDate();
+        }
+
+        private void btnDBinit_Click(object sender, EventArgs e)
+        {
+            if (!HasDeletePermission())
+                return;
+
+            if (MessageBox.Show("모든 환자 정보를 삭제하시겠습니까?", "DB 초기화", MessageBoxButtons.YesNo) == DialogResult.Yes)
+            {
+                util.SqlCommand sqlcommand = new util.SqlCommand();
+                sqlcommand.DeleteAlldata();
                 sqlcommand = null;
                 RefreshList();
             }
@@ -261,6 +308,9 @@ namespace CAD.form
             this.btnNewPatient = new Button();
             this.btnModify = new Button();
             this.btnDelete = new Button();
+            this.btnExcel = new Button();
+            this.btnDBinit = new Button();
+            this.lblBackupDate = new Label();
             ((ISupportInitialize)(this.gridPatient)).BeginInit();
             this.SuspendLayout();
             // 
@@ -392,6 +442,31 @@ namespace CAD.form
             this.btnDelete.Text = "삭제";
             this.btnDelete.Click += new EventHandler(this.btnDelete_Click);
             // 
+            // btnExcel
+            // 
+            this.btnExcel.Location = new Point(714, 35);
+            this.btnExcel.Name = "btnExcel";
+            this.btnExcel.Size = new Size(75, 23);
+            this.btnExcel.TabIndex = 14;
+            this.btnExcel.Text = "백업";
+            this.btnExcel.Click += new EventHandler(this.btnExcel_Click);
+            // 
+            // btnDBinit
+            // 
+            this.btnDBinit.Location = new Point(797, 35);
+            this.btnDBinit.Name = "btnDBinit";
+            this.btnDBinit.Size = new Size(75, 23);
+            this.btnDBinit.TabIndex = 15;
+            this.btnDBinit.Text = "DB 초기화";
+            this.btnDBinit.Click += new EventHandler(this.btnDBinit_Click);
+            // 
+            // lblBackupDate
+            // 
+            this.lblBackupDate.AutoSize = true;
+            this.lblBackupDate.Location = new Point(500, 40);
+            this.lblBackupDate.Name = "lblBackupDate";
+            this.lblBackupDate.TabIndex = 16;
+            // 
             // frmMain
             // 
             this.AutoScaleMode = AutoScaleMode.None;
@@ -410,6 +485,9 @@ namespace CAD.form
             this.Controls.Add(this.btnNewPatient);
             this.Controls.Add(this.btnModify);
             this.Controls.Add(this.btnDelete);
+            this.Controls.Add(this.btnExcel);
+            this.Controls.Add(this.btnDBinit);
+            this.Controls.Add(this.lblBackupDate);
             this.Name = "frmMain";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "환자 등록 관리";
