@@ -155,7 +155,8 @@ namespace CAD.form
 
             if (code == null)
             {
-                if (IsDuplicateRegNum())
+                // Only a resident number belongs to one person; patients may share a birth date.
+                if (chkRegNumYn.Checked && IsDuplicateRegNum())
                     return;
 
                 sqlcommand.InsertNewpatient(txtFullname.Text, txtCode.Text, txtHospital.Text, DateTime.Now.ToString("yyyy-MM-dd"), txtRegNum.Text,

@@ -145,5 +145,20 @@ namespace CAD.Tests
             Assert.False(patient.IsDisposed);
             patient.Close();
         }
+
+        [Fact]
+        public void SharedBirthDateIsToldButStillSaved()
+        {
+            AddPatient("홍길동", "P1", "H1", "800112", "2026-01-01");
+            form.frmNewPatient patient = new form.frmNewPatient();
+            patient.Show();
+
+            Fill(patient, "김철수", "P2", "800112", false);
+            Assert.Equal(new[] { "이미 등록된 생년월일/주민번호입니다." }, Answer(DialogResult.OK, () => Click(patient, "btnRegCheck")));
+            Assert.Empty(Answer(DialogResult.OK, () => Click(patient, "btnSave")));
+
+            Assert.Equal(2, sql.getCountAllPatient());
+            Assert.True(patient.IsDisposed);
+        }
     }
 }
