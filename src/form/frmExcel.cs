@@ -110,15 +110,17 @@ namespace CAD.form
 
         private void btnBackup_Click(object sender, EventArgs e)
         {
-            SaveFileDialog dlg = new SaveFileDialog();
-            dlg.Filter = "CSV 파일 (*.csv)|*.csv";
-            dlg.FileName = "환자백업_" + DateTime.Now.ToString("yyyyMMdd") + ".csv";
-            if (dlg.ShowDialog(this) != DialogResult.OK)
-                return;
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = "CSV 파일 (*.csv)|*.csv";
+                dlg.FileName = "환자백업_" + DateTime.Now.ToString("yyyyMMdd") + ".csv";
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                    return;
 
-            int count = gridNS.Rows.Count;
-            Backup(dlg.FileName);
-            MessageBox.Show(count + "건을 백업했습니다.");
+                int count = gridNS.Rows.Count;
+                Backup(dlg.FileName);
+                MessageBox.Show(count + "건을 백업했습니다.");
+            }
         }
 
         private void gridNS_CellDoubleClick(object sender, DataGridViewCellEventArgs e)

@@ -214,10 +214,12 @@ namespace CAD.form
 
         private void btnNewPatient_Click(object sender, EventArgs e)
         {
-            frmNewPatient frm = new frmNewPatient();
-            if (frm.ShowDialog(this) == DialogResult.OK)
+            using (frmNewPatient frm = new frmNewPatient())
             {
-                RefreshList();
+                if (frm.ShowDialog(this) == DialogResult.OK)
+                {
+                    RefreshList();
+                }
             }
         }
 
@@ -227,10 +229,12 @@ namespace CAD.form
             if (code == null)
                 return;
 
-            frmNewPatient frm = new frmNewPatient(code);
-            if (frm.ShowDialog(this) == DialogResult.OK)
+            using (frmNewPatient frm = new frmNewPatient(code))
             {
-                RefreshList();
+                if (frm.ShowDialog(this) == DialogResult.OK)
+                {
+                    RefreshList();
+                }
             }
         }
 
@@ -264,8 +268,10 @@ namespace CAD.form
 
         private void btnExcel_Click(object sender, EventArgs e)
         {
-            frmExcel frm = new frmExcel(searchType, searchValue);
-            frm.ShowDialog(this);
+            using (frmExcel frm = new frmExcel(searchType, searchValue))
+            {
+                frm.ShowDialog(this);
+            }
             ShowBackupDate();
         }
 
