@@ -61,7 +61,10 @@ namespace CAD
 
             string responseData = "";
 
-            string url = "http://login.example/app/login.php?" + "id=" + HttpUtility.UrlEncode(id) + "&password=" + HttpUtility.UrlEncode(password);
+            // The id and password go in the body of a POST over HTTPS, so that they are neither
+            // sent in the clear nor written into the URL.
+            string url = "https://login.example/app/login.php";
+            byte[] postData = Encoding.UTF8.GetBytes("id=" + HttpUtility.UrlEncode(id) + "&password=" + HttpUtility.UrlEncode(password));
 
             // Get the response.
             WebRequest request = null;
@@ -74,6 +77,13 @@ namespace CAD
             try
             {
                 request = WebRequest.Create(url);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.ContentLength = postData.Length;
+                using (Stream requestStream = request.GetRequestStream())
+                {
+                    requestStream.Write(postData, 0, postData.Length);
+                }
                 response = request.GetResponse();
                 stream = response.GetResponseStream();
                 streamReader = new StreamReader(stream, Encoding.GetEncoding("utf-8"));

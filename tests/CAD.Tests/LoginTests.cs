@@ -47,7 +47,8 @@ namespace CAD.Tests
         public void LoginSavesTheIdAndOpensTheMainWindow()
         {
             frmLogin login = ShowLogin("admin", "admin123", true);
-            Click(login, "btnLogin");
+            // The stand-in refuses a password that comes other than in a POST over HTTPS.
+            Assert.Empty(Answer(DialogResult.OK, () => Click(login, "btnLogin")));
 
             Assert.Equal("서울중앙병원  김관리님", CloseMainWindow());
             Assert.Equal("admin", new util.SqlCommand().getLoginID());
@@ -85,7 +86,7 @@ namespace CAD.Tests
         {
             new util.SqlCommand().updateLoginID("admin");
             frmLogin login = ShowLogin("nurse", "nurse123", false);
-            Click(login, "btnLogin");
+            Assert.Empty(Answer(DialogResult.OK, () => Click(login, "btnLogin")));
 
             Assert.Equal("서울중앙병원  이간호님", CloseMainWindow());
             Assert.Equal("", new util.SqlCommand().getLoginID());
