@@ -41,7 +41,7 @@ namespace CAD.util
                     break;
                 }
                 char maybeDigit = RRN[index];
-                if (!char.IsNumber(maybeDigit))
+                if (maybeDigit < '0' || maybeDigit > '9')
                 {
                     return false;
                 }

@@ -124,6 +124,7 @@ namespace CAD.Tests
             Assert.False(util.ValidationCheck.IsAvailableRRN("900101-1234567"));
             Assert.False(util.ValidationCheck.IsAvailableRRN("900101-123456"));
             Assert.False(util.ValidationCheck.IsAvailableRRN("90010A-1234568"));
+            Assert.False(util.ValidationCheck.IsAvailableRRN("９００１０１-1234568"));
         }
 
         [Fact]
