@@ -66,15 +66,8 @@ namespace CAD.form
         private void ShowBackupDate()
         {
             util.SqlCommand sqlcommand = new util.SqlCommand();
-            try
-            {
-                lblBackupDate.Text = "최종 백업일 : " + sqlcommand.selectMaxBackupDate().ToString("yyyy-MM-dd HH:mm");
-            }
-            catch (InvalidCastException)
-            {
-                // MAX(backupdate) is NULL until a row has been backed up.
-                lblBackupDate.Text = "최종 백업일 : 없음";
-            }
+            DateTime? lastDate = sqlcommand.selectMaxBackupDate();
+            lblBackupDate.Text = "최종 백업일 : " + (lastDate.HasValue ? lastDate.Value.ToString("yyyy-MM-dd HH:mm") : "없음");
             sqlcommand = null;
         }
 

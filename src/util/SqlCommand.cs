@@ -760,19 +760,19 @@ namespace CAD.util
             cmd.Dispose();
             con.Close();
         }
-        public DateTime selectMaxBackupDate()
+        public DateTime? selectMaxBackupDate()
         {
             con = new SqlCeConnection(connectionString);
             con.Open();
 
             // MAX over backupdate gives the time of the most recent marking, whichever update
-            // method did it.
+            // method did it, and null while no row has been marked.
             string query = string.Format(@"SELECT MAX(backupdate)
                                         FROM  patientInfo");
             SqlCeCommand cmd = new SqlCeCommand(query, con);
             SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
             sda.SelectCommand = cmd;
-            DateTime lastDate = (DateTime)cmd.ExecuteScalar();
+            DateTime? lastDate = cmd.ExecuteScalar() as DateTime?;
             cmd.Dispose();
             con.Close();
             return lastDate;

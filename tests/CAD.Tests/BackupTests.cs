@@ -95,6 +95,7 @@ namespace CAD.Tests
             form.frmMain main = new form.frmMain("admin", "김관리", "서울중앙병원", "Y");
             main.Show();
             Assert.Equal("최종 백업일 : 없음", Field<Label>(main, "lblBackupDate").Text);
+            Assert.Null(sql.selectMaxBackupDate());
 
             Answer(DialogResult.OK, () => Click(main, "btnExcel"), f =>
             {
@@ -136,7 +137,7 @@ namespace CAD.Tests
         public void MarkingTheLatestKeepsTheOlderDates()
         {
             sql.updateBackupdateForOne("P1");
-            DateTime first = sql.selectMaxBackupDate();
+            DateTime? first = sql.selectMaxBackupDate();
             Thread.Sleep(20);
             sql.updateBackupdateForLatest();
             Assert.True(sql.selectMaxBackupDate() > first);
