@@ -56,6 +56,8 @@ namespace CAD.util
 
             SqlCeCommand SqlCeCommand = new SqlCeCommand(sql, con);
             string value = (string)SqlCeCommand.ExecuteScalar();
+            SqlCeCommand.Dispose();
+            con.Close();
 
             return value;
         }
