@@ -96,6 +96,7 @@ namespace CAD.dialog
                 catch (Exception ee)
                 {
                     MessageBox.Show(ee.Message);
+                    return;
                 }
                 finally
                 {
@@ -113,6 +114,7 @@ namespace CAD.dialog
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
             }
 
             string[] separator = { "," };

@@ -104,6 +104,7 @@ namespace CAD.dialog
                 catch (Exception ee)
                 {
                     MessageBox.Show(ee.Message);
+                    return;
                 }
                 finally
                 {
@@ -121,6 +122,7 @@ namespace CAD.dialog
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
             }
 
             string[] separator = { "," };
