@@ -26,7 +26,7 @@ namespace CAD.util
             {
                 return false;
             }
-            int num3 = 0;
+            int sum = 0;
             int index = 0;
             while (true)
             {
@@ -34,21 +34,21 @@ namespace CAD.util
                 {
                     // The check digit is (11 - sum % 11) % 10, so a remainder of 1 gives 10, which
                     // folds to 0.
-                    if (((11 - (num3 % 11)) % 10).ToString() != RRN[RRN.Length - 1].ToString())
+                    if (((11 - (sum % 11)) % 10).ToString() != RRN[RRN.Length - 1].ToString())
                     {
                         return false;
                     }
                     break;
                 }
-                char maybeDigit = RRN[index];
-                if (maybeDigit < '0' || maybeDigit > '9')
+                char digit = RRN[index];
+                if (digit < '0' || digit > '9')
                 {
                     return false;
                 }
                 if (index < RRN.Length)
                 {
                     // Weights run 2 to 9, then 2 to 5, across the first twelve digits.
-                    num3 += int.Parse(maybeDigit.ToString()) * ((index % 8) + 2);
+                    sum += int.Parse(digit.ToString()) * ((index % 8) + 2);
                 }
                 index++;
             }
