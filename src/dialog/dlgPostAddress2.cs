@@ -29,7 +29,7 @@ namespace CAD.dialog
         private Label label4;
         private TextBox txtAddress2;
         private Button btnConfirm;
-        private Button button1;
+        private Button btnDirectInput;
 
 
         public dlgPostAddress2(DataGridView gridNS, int colindex, int rowindex)
@@ -212,7 +212,7 @@ namespace CAD.dialog
             this.Close();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnDirectInput_Click(object sender, EventArgs e)
         {
             txtZipcode.ReadOnly = false;
             txtAddress1.ReadOnly = false;
@@ -248,7 +248,7 @@ namespace CAD.dialog
             this.label4 = new Label();
             this.txtAddress2 = new TextBox();
             this.btnConfirm = new Button();
-            this.button1 = new Button();
+            this.btnDirectInput = new Button();
             ((ISupportInitialize)(this.pbSearchAddr)).BeginInit();
             ((ISupportInitialize)(this.gridAddress)).BeginInit();
             this.SuspendLayout();
@@ -356,21 +356,21 @@ namespace CAD.dialog
             this.btnConfirm.UseVisualStyleBackColor = true;
             this.btnConfirm.Click += new EventHandler(this.btnConfirm_Click);
             // 
-            // button1
+            // btnDirectInput
             // 
-            this.button1.Location = new Point(371, 60);
-            this.button1.Name = "button1";
-            this.button1.Size = new Size(75, 23);
-            this.button1.TabIndex = 11;
-            this.button1.Text = "직접입력";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new EventHandler(this.button1_Click);
+            this.btnDirectInput.Location = new Point(371, 60);
+            this.btnDirectInput.Name = "btnDirectInput";
+            this.btnDirectInput.Size = new Size(75, 23);
+            this.btnDirectInput.TabIndex = 11;
+            this.btnDirectInput.Text = "직접입력";
+            this.btnDirectInput.UseVisualStyleBackColor = true;
+            this.btnDirectInput.Click += new EventHandler(this.btnDirectInput_Click);
             // 
             // dlgPostAddress2
             // 
             this.AutoScaleMode = AutoScaleMode.Inherit;
             this.ClientSize = new Size(461, 387);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnDirectInput);
             this.Controls.Add(this.btnConfirm);
             this.Controls.Add(this.txtAddress2);
             this.Controls.Add(this.label4);

@@ -80,7 +80,7 @@ namespace CAD.Tests
             dialog.dlgPostAddress2 dlg = new dialog.dlgPostAddress2(grid, 0, 0);
             dlg.Show();
             Assert.Equal(new[] { "우편번호를 검색 후 선택하세요" }, Answer(DialogResult.OK, () => Click(dlg, "btnConfirm")));
-            Click(dlg, "button1");
+            Click(dlg, "btnDirectInput");
             Field<TextBox>(dlg, "txtZipcode").Text = "135-080";
             Assert.Equal(new[] { "주소를 검색 후 선택하세요" }, Answer(DialogResult.OK, () => Click(dlg, "btnConfirm")));
             Field<TextBox>(dlg, "txtAddress1").Text = "서울특별시 강남구 역삼동";
