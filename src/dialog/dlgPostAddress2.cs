@@ -167,10 +167,6 @@ namespace CAD.dialog
             string Zipcode = gridAddress.Rows[e.RowIndex].Cells[0].Value.ToString();
             string strAddress = gridAddress.CurrentRow.Cells[1].Value.ToString();
 
-            string[] sep2 = { "-" };
-            string[] arrZip;
-
-            arrZip = Zipcode.Split(sep2, StringSplitOptions.None);
             txtZipcode.Text = Zipcode;
             txtAddress1.Text = strAddress;
         }
