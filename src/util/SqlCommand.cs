@@ -54,9 +54,9 @@ namespace CAD.util
             string sql = string.Format(@"SELECT    ID 
                                         FROM    login");
 
-            SqlCeCommand SqlCeCommand = new SqlCeCommand(sql, con);
-            string value = (string)SqlCeCommand.ExecuteScalar();
-            SqlCeCommand.Dispose();
+            SqlCeCommand cmd = new SqlCeCommand(sql, con);
+            string value = (string)cmd.ExecuteScalar();
+            cmd.Dispose();
             con.Close();
 
             return value;
@@ -103,9 +103,9 @@ namespace CAD.util
                                             FROM  patientInfo
                                            WHERE  1=0");
 
-            SqlCeCommand SqlCeCommand = new SqlCeCommand(csql, con);
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(SqlCeCommand);
-            sda.SelectCommand = SqlCeCommand;
+            SqlCeCommand cmd = new SqlCeCommand(csql, con);
+            SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
+            sda.SelectCommand = cmd;
             DataTable dt = new DataTable();
             sda.Fill(dt);
             sda.Dispose();
@@ -284,10 +284,10 @@ namespace CAD.util
                                           OFFSET  {2} ROWS
                                         FETCH NEXT {3} ROWS ONLY;
                                                                     ", sortColumn, sortType, offset, rowPagingCount);
-            SqlCeCommand SqlCeCommand = new SqlCeCommand(csql, con);
-            SqlCeCommand.Parameters.AddWithValue("@Fullname", "%" + fullname + "%");
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(SqlCeCommand);
-            sda.SelectCommand = SqlCeCommand;
+            SqlCeCommand cmd = new SqlCeCommand(csql, con);
+            cmd.Parameters.AddWithValue("@Fullname", "%" + fullname + "%");
+            SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
+            sda.SelectCommand = cmd;
             DataTable dt = new DataTable();
             sda.Fill(dt);
             sda.Dispose();
@@ -369,10 +369,10 @@ namespace CAD.util
                                       OFFSET  {2} ROWS
                                   FETCH NEXT  {3} ROWS ONLY;
                                                                     ", sortColumn, sortType, offset, rowPagingCount);
-            SqlCeCommand SqlCeCommand = new SqlCeCommand(csql, con);
-            SqlCeCommand.Parameters.AddWithValue("@Code", "%" + code + "%");
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(SqlCeCommand);
-            sda.SelectCommand = SqlCeCommand;
+            SqlCeCommand cmd = new SqlCeCommand(csql, con);
+            cmd.Parameters.AddWithValue("@Code", "%" + code + "%");
+            SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
+            sda.SelectCommand = cmd;
             DataTable dt = new DataTable();
             sda.Fill(dt);
             sda.Dispose();
@@ -452,10 +452,10 @@ namespace CAD.util
                                       OFFSET  {2} ROWS
                                   FETCH NEXT  {3} ROWS ONLY;
                                                                     ", sortColumn, sortType, offset, rowPagingCount);
-            SqlCeCommand SqlCeCommand = new SqlCeCommand(csql, con);
-            SqlCeCommand.Parameters.AddWithValue("@Hospital", "%" + hospital + "%");
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(SqlCeCommand);
-            sda.SelectCommand = SqlCeCommand;
+            SqlCeCommand cmd = new SqlCeCommand(csql, con);
+            cmd.Parameters.AddWithValue("@Hospital", "%" + hospital + "%");
+            SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
+            sda.SelectCommand = cmd;
             DataTable dt = new DataTable();
             sda.Fill(dt);
             sda.Dispose();
@@ -535,10 +535,10 @@ namespace CAD.util
                                       OFFSET  {2} ROWS
                                   FETCH NEXT  {3} ROWS ONLY;
                                                                     ", sortColumn, sortType, offset, rowPagingCount);
-            SqlCeCommand SqlCeCommand = new SqlCeCommand(csql, con);
-            SqlCeCommand.Parameters.AddWithValue("@Reg_num", "%" + reg_num + "%");
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(SqlCeCommand);
-            sda.SelectCommand = SqlCeCommand;
+            SqlCeCommand cmd = new SqlCeCommand(csql, con);
+            cmd.Parameters.AddWithValue("@Reg_num", "%" + reg_num + "%");
+            SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
+            sda.SelectCommand = cmd;
             DataTable dt = new DataTable();
             sda.Fill(dt);
             sda.Dispose();
