@@ -86,8 +86,6 @@ namespace CAD.util
             string cquery = string.Format(@"DELETE FROM patientInfo WHERE Code = @Code");
             SqlCeCommand cm = new SqlCeCommand(cquery, con);
             cm.Parameters.AddWithValue("@Code", code);
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(cm);
-            sda.SelectCommand = cm;
             cm.ExecuteNonQuery();
             con.Close();
         }
@@ -772,8 +770,6 @@ namespace CAD.util
             string query = string.Format(@"SELECT MAX(backupdate)
                                         FROM  patientInfo");
             SqlCeCommand cmd = new SqlCeCommand(query, con);
-            SqlCeDataAdapter sda = new SqlCeDataAdapter(cmd);
-            sda.SelectCommand = cmd;
             DateTime? lastDate = cmd.ExecuteScalar() as DateTime?;
             cmd.Dispose();
             con.Close();
