@@ -92,13 +92,13 @@ namespace CAD
                 string[] separator = { "," };
                 string[] arrData = responseData.Split(separator, StringSplitOptions.None);
 
-                loginyn = arrData[0].ToString();
+                loginyn = arrData[0];
 
                 if (loginyn == "Y")
                 {
-                    hospitalName = arrData[1].ToString();
-                    userName = arrData[2].ToString();
-                    deletePermission = arrData[3].ToString();
+                    hospitalName = arrData[1];
+                    userName = arrData[2];
+                    deletePermission = arrData[3];
                 }
 
             }

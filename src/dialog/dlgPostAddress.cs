@@ -129,8 +129,8 @@ namespace CAD.dialog
                 for (int i = 1; i < arrData.Length - 1; i += 2)
                 {
                     DataRow dr = dtAddress.NewRow();
-                    dr["Zipcode"]   = arrData[i].ToString();
-                    dr["Address"] = arrData[i + 1].ToString();
+                    dr["Zipcode"]   = arrData[i];
+                    dr["Address"] = arrData[i + 1];
                     dtAddress.Rows.Add(dr);
                 }
                 
@@ -163,9 +163,9 @@ namespace CAD.dialog
 
             arrZip = Zipcode.Split(sep2, StringSplitOptions.None);
 
-            post1.Text = arrZip[0].ToString();
-            post2.Text = arrZip[1].ToString();
-            Address.Text = strAddress.ToString();
+            post1.Text = arrZip[0];
+            post2.Text = arrZip[1];
+            Address.Text = strAddress;
 
             this.Dispose();
             this.Close();

@@ -136,8 +136,8 @@ namespace CAD.dialog
                 for (int i = 1; i < arrData.Length - 1; i += 2)
                 {
                     DataRow dr = dtAddress.NewRow();
-                    dr["Zipcode"] = arrData[i].ToString();
-                    dr["Address"] = arrData[i + 1].ToString();
+                    dr["Zipcode"] = arrData[i];
+                    dr["Address"] = arrData[i + 1];
                     dtAddress.Rows.Add(dr);
                 }
 
